@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using SFAStreamCommon;
+using System.Reflection;
+using System.IO;
+
+
+namespace CalriZa
+{
+    public class SFACompoundsProxy
+    {
+        // singleton management
+        private static readonly object _locker = new object();
+        private static string _dbFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\" + @"SFADatabase.sqlite";
+        private static SFACompoundsProxy _proxy = null;
+        public Dictionary<string, SFAStreamCompound> Compounds;
+
+        private SFACompoundsProxy()
+        {
+            // instantiate 
+
+            Compounds = new Dictionary<string, SFAStreamCompound>();
+        }
+
+        public static SFACompoundsProxy GetSingleton()
+        {
+            lock (_locker)
+            {
+                if (_proxy == null)
+                {
+                    _proxy = new SFACompoundsProxy();
+
+                    SFACompoundsDatabase aDatabase = new SFACompoundsDatabase(_dbFileName);
+
+                    List<long> listOfID = aDatabase.SearchAllCompoundIDs();
+
+                    for (int ii = 0; ii < listOfID.Count; ii++)
+                    {
+                        SFAStreamCompound sfaCompound = aDatabase.ReadCompoundProperties(listOfID[ii]);
+                        _proxy.Compounds.Add(sfaCompound.CASRegistryNumber, sfaCompound);
+                    }
+                }
+
+                return _proxy;
+            }
+        }
+    }
+}
