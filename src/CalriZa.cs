@@ -1,4 +1,5 @@
 using CALVITORStreamCommon;       // for PPR78 property framework and database
+using SFAStreamCommon;         // for temperature-dependent properties
 using System.Runtime.InteropServices;   // for COM declarations
 
 using System.Linq;
@@ -23,7 +24,7 @@ namespace CalriZa
     {
         private int _thermodynamicCode;
         private SFAPPR78StreamWrapper _modelWrapper;
-        private List<CALVITORStreamCompound> _compounds;
+        private List<SFAStreamCompound> _compounds;
         private CALVITORStreamNumericalParameters _numericalParameters;
         private double _calculationFlowrate;
         private double _calculationTemperature;
@@ -75,7 +76,7 @@ namespace CalriZa
         {
             _thermodynamicCode = 0;   // PPR78
             _modelWrapper = null;
-            _compounds = new List<CALVITORStreamCompound>();
+            _compounds = new List<SFAStreamCompound>();
             _numericalParameters = new CALVITORStreamNumericalParameters();
             _numericalParameters.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(this.NumericalParametersPropertyChanged);
             _calculationFlowrate = double.NaN;
@@ -113,7 +114,7 @@ namespace CalriZa
         {
             _thermodynamicCode = 0;   // PPR78
             _modelWrapper = null;
-            _compounds = new List<CALVITORStreamCompound>();
+            _compounds = new List<SFAStreamCompound>();
             _numericalParameters = new CALVITORStreamNumericalParameters();
             _numericalParameters.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(this.NumericalParametersPropertyChanged);
             _calculationFlowrate = double.NaN;
@@ -129,7 +130,7 @@ namespace CalriZa
             int lDryBase = aDryIDs.GetLowerBound(0);
             for (int i = lDryBase; i < lDryBase+lDryCount; i++)
             {
-                CALVITORStreamCompound lCompound;
+                SFAStreamCompound lCompound;
                 bool lIsFound = CompoundsProxy.Compounds.TryGetValue(aDryIDs[i], out lCompound);
 
                 if (!lIsFound)
@@ -185,12 +186,12 @@ namespace CalriZa
             }
         }
 
-        public CALVITORCompoundsProxy CompoundsProxy = CALVITORCompoundsProxy.GetSingleton();
+        public SFACompoundsProxy CompoundsProxy = SFACompoundsProxy.GetSingleton();
         public int NumberOfCompounds {
             get { return _compounds.Count; }
         }
 
-        public CALVITORStreamCompound[] Compounds
+        public SFAStreamCompound[] Compounds
         {
             get { return _compounds.ToArray(); }
         }
@@ -511,7 +512,7 @@ namespace CalriZa
                 }
                 
                 // tabular temperature dependant properties
-                CALVITORStreamTDependentProperty[,] lCompoundsProperties = new CALVITORStreamTDependentProperty[lPurCount,18];
+                SFAStreamTDependentProperty[,] lCompoundsProperties = new SFAStreamTDependentProperty[lPurCount,18];
                 for (int i = 0; i < lPurCount; i++)
                 {
                     for (int k = 0; k < 18; k++)  
@@ -524,7 +525,7 @@ namespace CalriZa
                             case 7: lCompoundsProperties[i,k] = _compounds[i].GasViscosity.Clone(); break;
                             case 8: lCompoundsProperties[i,k] = _compounds[i].GasThermalConductivity.Clone(); break;
 
-                            default: lCompoundsProperties[i,k] = new CALVITORStreamTDependentProperty(); break;
+                            default: lCompoundsProperties[i,k] = new SFAStreamTDependentProperty(); break;
                         }
                     }
                 }
@@ -680,7 +681,7 @@ namespace CalriZa
             if (_compounds.Count == 200) 
             { throw new Exception("The maximum number of compounds is reached."); }
 
-            CALVITORStreamCompound lFoundCompound;
+            SFAStreamCompound lFoundCompound;
             bool lIsFound = CompoundsProxy.Compounds.TryGetValue(aID, out lFoundCompound);
 
             if (!lIsFound) { throw new Exception("Unable to find a compound with its ID = " + aID); }
@@ -732,7 +733,7 @@ namespace CalriZa
             // feed the _compounds list
             for (int i = lDryBase; i < lDryBase+lDryCount; i++)
             {
-                CALVITORStreamCompound lCompound;
+                SFAStreamCompound lCompound;
                 bool lIsFound = CompoundsProxy.Compounds.TryGetValue(aDryIDs[i], out lCompound);
                 if (!lIsFound)
                 {
@@ -788,11 +789,12 @@ namespace CalriZa
             lClone._compounds.Clear();
             for (int i = 0; i < lCount; i++)
             {
-                CALVITORStreamCompound lCompound = _compounds[i].Clone();
+                SFAStreamCompound lCompound = _compounds[i].Clone();
                 lClone._compounds.Add(lCompound);
             }
 
             lClone._numericalParameters = _numericalParameters.Clone();
+            lClone._numericalParameters.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(lClone.NumericalParametersPropertyChanged);
 
             lClone._thermodynamicCode = _thermodynamicCode;
             lClone._flashIsLLV = _flashIsLLV;
@@ -834,13 +836,14 @@ namespace CalriZa
             lClone._compounds.Clear();
             for (int i = 0; i < lCount; i++)
             {
-                CALVITORStreamCompound lCompound = _compounds[i].Clone();
+                SFAStreamCompound lCompound = _compounds[i].Clone();
                 lClone._compounds.Add(lCompound);
             }
 
             lClone._dryCompoundIDs = _dryCompoundIDs.ToArray();
 
             lClone._numericalParameters = _numericalParameters.Clone();
+            lClone._numericalParameters.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(lClone.NumericalParametersPropertyChanged);
 
             lClone._thermodynamicCode = _thermodynamicCode;
             lClone._flashIsLLV = _flashIsLLV;

@@ -25,7 +25,7 @@ namespace CalriZa
 		/// As with the other dual interfaces here, member order forms the COM layout, so new
 		/// members are safest added at the end.
 		/// </summary>
-		CALVITORStreamCompound[] Compounds { get; }
+		SFAStreamCompound[] Compounds { get; }
 
 		//Numerical parameters
 		CALVITORStreamNumericalParameters NumericalParameters { get; }

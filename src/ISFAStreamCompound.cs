@@ -9,6 +9,7 @@ using System.Runtime.InteropServices;
 
 using System.Data.SQLite;
 using CALVITORStreamCommon;
+using SFAStreamCommon;
 
 
 namespace CalriZa
@@ -42,16 +43,16 @@ namespace CalriZa
 		String PPR78Decomposition { get; }
 
 		//Temperature-dependant properties
-		CALVITORStreamTDependentProperty VaporPressure { get; }
+		SFAStreamTDependentProperty VaporPressure { get; }
 		/// <summary>
-		/// These return CALVITORStreamTDependentProperty objects rather than single numbers.
+		/// These return SFAStreamTDependentProperty objects rather than single numbers.
 		/// </summary>
-		CALVITORStreamTDependentProperty IdealGasSpecificHeat { get; }
-		CALVITORStreamTDependentProperty LiquidSpecificHeat { get; }
-		CALVITORStreamTDependentProperty GasViscosity { get; }
-		CALVITORStreamTDependentProperty GasThermalConductivity { get; }
+		SFAStreamTDependentProperty IdealGasSpecificHeat { get; }
+		SFAStreamTDependentProperty LiquidSpecificHeat { get; }
+		SFAStreamTDependentProperty GasViscosity { get; }
+		SFAStreamTDependentProperty GasThermalConductivity { get; }
 
 		//Clone the object
-		CALVITORStreamCompound Clone();
+		SFAStreamCompound Clone();
 	}
 }

@@ -558,8 +558,8 @@ namespace CalriZa
                                 sfaCompound.GasThermalConductivity.CorrelationCoefficients[index] = coefficients[index];
                             }
 
-                            sfaCompound.GasThermalConductivity.MinimumTemperature = maxTemperature; //!!!
-                            sfaCompound.GasThermalConductivity.MaximumTemperature = minTemperature; //!!!
+                            sfaCompound.GasThermalConductivity.MinimumTemperature = minTemperature;
+                            sfaCompound.GasThermalConductivity.MaximumTemperature = maxTemperature;
                         }
                     }
                 }

@@ -10,7 +10,7 @@ namespace CalriZa
     {
         // singleton management
         private static readonly object _locker = new object();
-        private static string _dbFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\" + @"SFADatabase.sqlite";
+        private static string _dbFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar + @"SFADatabase.sqlite";
         private static SFACompoundsProxy _proxy = null;
         public Dictionary<string, SFAStreamCompound> Compounds;
 

@@ -21,6 +21,7 @@ namespace CalriZa
         private bool IsAbsolutePath(string path)
         {
             return 
+                System.IO.Path.IsPathFullyQualified(path) ||
                 (path.Length >= 3) &&
                 (path[1] == ':') && (path[2] == '\\') &&
                 ((path[0] >= 'A' && path[0] <= 'Z') || (path[0] >= 'a' && path[0] <= 'z'));
