@@ -379,17 +379,23 @@ namespace CALVITORStreamWrapper
                 }
             }
 
+            Compositions(aZ, aLnK, lV, aX, aY);
+            return lV;
+        }
+
+        // the normalised phase compositions of feed aZ at vapour ratio aV with K-values exp(aLnK)
+        private static void Compositions(double[] aZ, double[] aLnK, double aV, double[] aX, double[] aY)
+        {
             double lSumX = 0.0, lSumY = 0.0;
-            for (int i = 0; i < lCount; i++)
+            for (int i = 0; i < aZ.Length; i++)
             {
                 double lK = Math.Exp(aLnK[i]);
-                aX[i] = aZ[i] / (1.0 + lV * (lK - 1.0));
+                aX[i] = aZ[i] / (1.0 + aV * (lK - 1.0));
                 aY[i] = lK * aX[i];
                 lSumX += aX[i];
                 lSumY += aY[i];
             }
-            for (int i = 0; i < lCount; i++) { aX[i] /= lSumX; aY[i] /= lSumY; }
-            return lV;
+            for (int i = 0; i < aZ.Length; i++) { aX[i] /= lSumX; aY[i] /= lSumY; }
         }
 
         // splits the liquid aX (aL of the feed) into liquid 1, the hydrocarbon liquid with its dissolved water, and liquid 2,
@@ -540,49 +546,176 @@ namespace CALVITORStreamWrapper
             FlashLLVatTP(aT, aP, aZ, aX1, aX2, aY, ref aSplitRatio, ref aVaporRatio, aK1, aK2, aC);
         }
 
+        // ---- dew and bubble points ----
+
+        // G = ln(sum y') - ln(sum x') with x' = z / (1 + V (K - 1)), y' = K x': zero at the point of vapour ratio aV
+        private static double SaturationFunction(double[] aZ, double[] aLnK, double aV)
+        {
+            double lSumX = 0.0, lSumY = 0.0;
+            for (int i = 0; i < aZ.Length; i++)
+            {
+                double lK = Math.Exp(aLnK[i]);
+                double lX = aZ[i] / (1.0 + aV * (lK - 1.0));
+                lSumX += lX;
+                lSumY += lK * lX;
+            }
+            return Math.Log(lSumY) - Math.Log(lSumX);
+        }
+
+        // the Wilson estimate of the pressure at aT (aSolveForT false) or of the temperature at aP (true) of vapour ratio aV
+        private double WilsonSaturation(bool aSolveForT, double aT, double aP, double[] aZ, double aV)
+        {
+            double lLow = aSolveForT ? 20.0 : Math.Log(1.0e-8), lHigh = aSolveForT ? 3000.0 : Math.Log(1.0e4);
+            for (int lIteration = 0; lIteration < 100; lIteration++)
+            {
+                double lMiddle = 0.5 * (lLow + lHigh);
+                double lG = SaturationFunction(aZ, aSolveForT ? WilsonLnK(lMiddle, aP) : WilsonLnK(aT, Math.Exp(lMiddle)), aV);
+                // G rises with T and falls with P
+                if ((lG > 0.0) == aSolveForT) { lHigh = lMiddle; } else { lLow = lMiddle; }
+            }
+            return aSolveForT ? lLow : Math.Exp(lLow);
+        }
+
+        // the pressure at aT (aSolveForT false) or the temperature at aP (true) at which feed aZ has the vapour ratio aV,
+        // from the given start: K-values from the PR fugacities of the two phases, the variable by Newton's method on G
+        private void Saturation(bool aSolveForT, ref double aT, ref double aP, double[] aZ, double aV, double[] aX, double[] aY, double[] aK, string aCalculation)
+        {
+            double[] lLnK = WilsonLnK(aT, aP);
+            double lU = aSolveForT ? aT : Math.Log(aP);
+            bool lPure = (PureIndex(aZ) >= 0);
+            bool lConverged = false;
+            for (int lIteration = 0; lIteration < _iterationMaximumNumber && !lConverged; lIteration++)
+            {
+                Compositions(aZ, lLnK, aV, aX, aY);
+                double lStep = aSolveForT ? 1.0e-5 * lU : 1.0e-5;
+                double[] lNewLnK = aSolveForT ? LnK(lU, aP, aX, aY) : LnK(aT, Math.Exp(lU), aX, aY);
+                double[] lNextLnK = aSolveForT ? LnK(lU + lStep, aP, aX, aY) : LnK(aT, Math.Exp(lU + lStep), aX, aY);
+                double lG = SaturationFunction(aZ, lNewLnK, aV);
+                double lDU = -lG * lStep / (SaturationFunction(aZ, lNextLnK, aV) - lG);
+                double lMaxDU = aSolveForT ? 0.1 * lU : 0.5;
+                lDU = Math.Max(-lMaxDU, Math.Min(lMaxDU, lDU));
+
+                double lChange = aSolveForT ? (lDU / lU) * (lDU / lU) : lDU * lDU;
+                double lNorm = 0.0;
+                for (int i = 0; i < _count; i++)
+                {
+                    lChange += (lNewLnK[i] - lLnK[i]) * (lNewLnK[i] - lLnK[i]);
+                    lNorm += (aX[i] - aY[i]) * (aX[i] - aY[i]);
+                }
+                lLnK = lNewLnK;
+                lU += lDU;
+                if (!lPure && lNorm < 1.0e-8) { throw new Exception(aCalculation + " shall have two distinct phases."); }
+                lConverged = (lChange < _tolerance);
+            }
+            if (!lConverged) { throw NotConverged(aCalculation); }
+
+            if (aSolveForT) { aT = lU; } else { aP = Math.Exp(lU); }
+            Compositions(aZ, lLnK, aV, aX, aY);
+            for (int i = 0; i < _count; i++) { aK[i] = Math.Exp(lLnK[i]); }
+        }
+
         public void FlashLVatWT(double aT, ref double aP, double[] aZ, double[] aY, double[] aX, double aTargetVaporRatio, double[] aK, int aC)
         {
-            throw new Exception("FlashLVatWT shall come with a later part of the stand-in.");
+            aP = WilsonSaturation(false, aT, aP, aZ, aTargetVaporRatio);
+            Saturation(false, ref aT, ref aP, aZ, aTargetVaporRatio, aX, aY, aK, "The dew or bubble pressure");
         }
 
         public void FlashLVatWP(ref double aT, double aP, double[] aZ, double[] aY, double[] aX, double aTargetVaporRatio, double[] aK, int aC)
         {
-            throw new Exception("FlashLVatWP shall come with a later part of the stand-in.");
+            aT = WilsonSaturation(true, aT, aP, aZ, aTargetVaporRatio);
+            Saturation(true, ref aT, ref aP, aZ, aTargetVaporRatio, aX, aY, aK, "The dew or bubble temperature");
         }
 
         public void FlashLLVatWT(double aT, ref double aP, double[] aZ, double[] aY, double[] aX1, double[] aK1, ref double aVaporRatio, double aTargetVaporRatio, double[] aX2, double[] aK2, int aC)
         {
-            throw new Exception("FlashLLVatWT shall come with a later part of the stand-in.");
+            double[] lX = new double[_count];
+            FlashLVatWT(aT, ref aP, aZ, aY, lX, aTargetVaporRatio, aK1, aC);
+            SplitLiquid(aT, lX, 1.0, aX1, aX2);
+            KValues(aY, aX1, aK1);
+            KValues(aY, aX2, aK2);
+            aVaporRatio = aTargetVaporRatio;
         }
 
         public void FlashLLVatWP(ref double aT, double aP, double[] aZ, double[] aY, double[] aX1, double[] aK1, ref double aVaporRatio, double aTargetVaporRatio, double[] aX2, double[] aK2, int aC)
         {
-            throw new Exception("FlashLLVatWP shall come with a later part of the stand-in.");
+            double[] lX = new double[_count];
+            FlashLVatWP(ref aT, aP, aZ, aY, lX, aTargetVaporRatio, aK1, aC);
+            SplitLiquid(aT, lX, 1.0, aX1, aX2);
+            KValues(aY, aX1, aK1);
+            KValues(aY, aX2, aK2);
+            aVaporRatio = aTargetVaporRatio;
         }
 
+        // ---- gas phase properties ----
+
+        // compressibility factor, molar volume (m3/mol), density (kg/m3) and molecular weight (g/mol) of the gas aY
         public void GasDensity(double aT, double aP, double[] aY, ref double aZ, ref double aMolarVolume, ref double aDensity, ref double aMw)
         {
-            throw new Exception("GasDensity shall come with a later part of the stand-in.");
+            aZ = Phase(aT, aP, aY, true).Z;
+            aMolarVolume = aZ * R * aT / (aP * 1.0e5);
+            aMw = MolecularWeight(aY);
+            aDensity = aMw / 1000.0 / aMolarVolume;
         }
 
+        // molar Cp and Cv (J/(mol K)) of the gas aY, ideal gas plus the PR residual parts, and its speed of sound (m/s)
         public void GasSpecificHeat(double aT, double aP, double[] aY, ref double aCp, ref double aCv, ref double aSoundSpeed)
         {
-            throw new Exception("GasSpecificHeat shall come with a later part of the stand-in.");
+            PRPhase lPhase = Phase(aT, aP, aY, true);
+            double lCp = 0.0;
+            for (int i = 0; i < _count; i++) { if (aY[i] > 0.0) { lCp += aY[i] * Correlation(_idealGasCp[i], aT) / 1000.0; } }
+
+            double lV = lPhase.Z * R * aT / (aP * 1.0e5);
+            double lB = lPhase.b;
+            double lD = lV * lV + 2.0 * lB * lV - lB * lB;
+            double lDPdT = R / (lV - lB) - lPhase.da / lD;
+            double lDPdV = -R * aT / ((lV - lB) * (lV - lB)) + 2.0 * lPhase.a * (lV + lB) / (lD * lD);
+
+            aCv = lCp - R + aT * lPhase.d2a * lPhase.Log() / (2.0 * Sqrt2 * lB);
+            aCp = aCv - aT * lDPdT * lDPdT / lDPdV;
+            aSoundSpeed = Math.Sqrt(-lV * lV * (aCp / aCv) * lDPdV / (MolecularWeight(aY) / 1000.0));
+        }
+
+        // the compounds' values from their correlations, mixed by Wilke's rule with the viscosities' interaction terms
+        // (Wassiljewa with Mason and Saxena for the thermal conductivity)
+        private double WilkeMixing(double aT, double[] aY, SFAStreamTDependentProperty[] aProperties)
+        {
+            double[] lMu = new double[_count];
+            for (int i = 0; i < _count; i++) { if (aY[i] > 0.0) { lMu[i] = Correlation(_gasViscosity[i], aT); } }
+
+            double lValue = 0.0;
+            for (int i = 0; i < _count; i++)
+            {
+                if (aY[i] <= 0.0) { continue; }
+                double lSum = 0.0;
+                for (int j = 0; j < _count; j++)
+                {
+                    if (aY[j] <= 0.0) { continue; }
+                    double lTerm = 1.0 + Math.Sqrt(lMu[i] / lMu[j]) * Math.Pow(_mw[j] / _mw[i], 0.25);
+                    lSum += aY[j] * lTerm * lTerm / Math.Sqrt(8.0 * (1.0 + _mw[i] / _mw[j]));
+                }
+                lValue += aY[i] * Correlation(aProperties[i], aT) / lSum;
+            }
+            return lValue;
         }
 
         public double GasDynamicViscosity(double aT, double aP, double[] aY)
         {
-            throw new Exception("GasDynamicViscosity shall come with a later part of the stand-in.");
+            return WilkeMixing(aT, aY, _gasViscosity);
         }
 
         public double GasThermalConductivity(double aT, double aP, double[] aY)
         {
-            throw new Exception("GasThermalConductivity shall come with a later part of the stand-in.");
+            return WilkeMixing(aT, aY, _gasConductivity);
         }
 
+        // isentropic exponent between the gas at (aT, aP) and the gas of the same entropy at aP2: ln(P2/P) / ln(rho2/rho)
         public double GasN(double aT, double aP, double aP2, double[] aY)
         {
-            throw new Exception("GasN shall come with a later part of the stand-in.");
+            double lEntropy = GasMolarEntropy(aT, aP, aY);
+            double lT2 = Bisection(lT => GasMolarEntropy(lT, aP2, aY), lEntropy, "The isentropic temperature");
+            double lRho = aP / (Phase(aT, aP, aY, true).Z * aT);
+            double lRho2 = aP2 / (Phase(lT2, aP2, aY, true).Z * lT2);
+            return Math.Log(aP2 / aP) / Math.Log(lRho2 / lRho);
         }
 
         public void Humidity(double aT, double aP, double[] aZ, ref double aHumidity, ref double aSaturation)
