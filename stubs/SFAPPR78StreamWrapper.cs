@@ -578,9 +578,10 @@ namespace CALVITORStreamWrapper
 
         // the pressure at aT (aSolveForT false) or the temperature at aP (true) at which feed aZ has the vapour ratio aV,
         // from the given start: K-values from the PR fugacities of the two phases, the variable by Newton's method on G
-        private void Saturation(bool aSolveForT, ref double aT, ref double aP, double[] aZ, double aV, double[] aX, double[] aY, double[] aK, string aCalculation)
+        // (its K-values start from Wilson's, or from aLnK, which then gets the converged ones)
+        private void Saturation(bool aSolveForT, ref double aT, ref double aP, double[] aZ, double aV, double[] aX, double[] aY, double[] aK, string aCalculation, double[] aLnK = null)
         {
-            double[] lLnK = WilsonLnK(aT, aP);
+            double[] lLnK = (aLnK != null) ? (double[])aLnK.Clone() : WilsonLnK(aT, aP);
             double lU = aSolveForT ? aT : Math.Log(aP);
             bool lPure = (PureIndex(aZ) >= 0);
             bool lConverged = false;
@@ -612,6 +613,7 @@ namespace CALVITORStreamWrapper
             if (aSolveForT) { aT = lU; } else { aP = Math.Exp(lU); }
             Compositions(aZ, lLnK, aV, aX, aY);
             for (int i = 0; i < _count; i++) { aK[i] = Math.Exp(lLnK[i]); }
+            if (aLnK != null) { Array.Copy(lLnK, aLnK, _count); }
         }
 
         public void FlashLVatWT(double aT, ref double aP, double[] aZ, double[] aY, double[] aX, double aTargetVaporRatio, double[] aK, int aC)
@@ -718,44 +720,142 @@ namespace CALVITORStreamWrapper
             return Math.Log(aP2 / aP) / Math.Log(lRho2 / lRho);
         }
 
+        // ---- water ----
+
+        // relative humidity (%) 100 zw P / Psat(T), and the water mole fraction of the saturated gas Psat(T) / P
         public void Humidity(double aT, double aP, double[] aZ, ref double aHumidity, ref double aSaturation)
         {
-            throw new Exception("Humidity shall come with a later part of the stand-in.");
+            double lPsat = WaterVaporPressure(aT);
+            aHumidity = 100.0 * aZ[0] * aP / lPsat;
+            aSaturation = lPsat / aP;
         }
 
+        // water at the relative humidity aHumidity, the other compounds scaled from aZ's water-free part (aZ and aWetZ may be one array)
         public void WetGasComposition(double aT, double aP, double[] aZ, int aC, double aHumidity, double[] aWetZ)
         {
-            throw new Exception("WetGasComposition shall come with a later part of the stand-in.");
+            double lWater = aHumidity / 100.0 * WaterVaporPressure(aT) / aP;
+            double lDry = 0.0;
+            for (int i = 1; i < _count; i++) { lDry += aZ[i]; }
+            for (int i = 1; i < _count; i++) { aWetZ[i] = aZ[i] / lDry * (1.0 - lWater); }
+            aWetZ[0] = lWater;
         }
 
         public double WaterDewPressure(double aT, double[] aZ, int aIceFlag, double aIceWaterRatio, double aStartPressure)
         {
-            throw new Exception("WaterDewPressure shall come with a later part of the stand-in.");
+            return WaterVaporPressure(aT) / aZ[0];
         }
 
+        // the temperature at which Psat(T) = zw P, by Newton's method on ln Psat from the start value
         public double WaterDewTemperature(double aP, double[] aZ, int aIceFlag, double aIceWaterRatio, double aStartTemperature)
         {
-            throw new Exception("WaterDewTemperature shall come with a later part of the stand-in.");
+            double lTarget = Math.Log(aZ[0] * aP);
+            double lT = aStartTemperature;
+            for (int lIteration = 0; lIteration < _iterationMaximumNumber; lIteration++)
+            {
+                double lF = Math.Log(WaterVaporPressure(lT)) - lTarget;
+                double lDF = (Math.Log(WaterVaporPressure(lT + 1.0e-3)) - Math.Log(WaterVaporPressure(lT))) / 1.0e-3;
+                double lDT = Math.Max(-50.0, Math.Min(50.0, -lF / lDF));
+                lT += lDT;
+                if (Math.Abs(lDT) < _tolerance * lT) { return lT; }
+            }
+            throw NotConverged("The water dew temperature");
         }
 
+        // aPtsNumber pressures from aP1 to aP2, each with its water dew temperature, each solve started from the one before
         public void WaterDewLine(double aP1, double aP2, double aT0, double[] aZ, int aPtsNumber, int aIceFlag, double aIceWaterRatio, double[] aP, double[] aT)
         {
-            throw new Exception("WaterDewLine shall come with a later part of the stand-in.");
+            double lT = aT0;
+            for (int k = 0; k < aPtsNumber; k++)
+            {
+                aP[k] = aP1 + (aP2 - aP1) * k / Math.Max(aPtsNumber - 1, 1);
+                lT = WaterDewTemperature(aP[k], aZ, aIceFlag, aIceWaterRatio, lT);
+                aT[k] = lT;
+            }
         }
 
+        // hydrate formation pressure against temperature from the gas-gravity correlation of Towler and Mokhatab (2005),
+        // T(degF) = 13.47 ln P + 34.27 ln SG - 1.675 ln P ln SG - 20.35 (P in psia), from 273.15 K to 80 degF,
+        // the gravity from the water-free composition
         public void HydrateLine(double[] aZ, int aIceFlag, double aIceWaterRatio, double aFreeLiquidWaterRatio, double[] aT, double[] aP, int aPtsNumber)
         {
-            throw new Exception("HydrateLine shall come with a later part of the stand-in.");
+            double lMw = 0.0, lDry = 0.0;
+            for (int i = 1; i < _count; i++) { lMw += aZ[i] * _mw[i]; lDry += aZ[i]; }
+            double lLnGravity = Math.Log(lMw / lDry / 28.96);
+
+            double lTMaximum = (80.0 - 32.0) / 1.8 + 273.15;
+            for (int k = 0; k < aPtsNumber; k++)
+            {
+                aT[k] = 273.15 + (lTMaximum - 273.15) * k / Math.Max(aPtsNumber - 1, 1);
+                double lFahrenheit = (aT[k] - 273.15) * 1.8 + 32.0;
+                double lLnP = (lFahrenheit + 20.35 - 34.27 * lLnGravity) / (13.47 - 1.675 * lLnGravity);
+                aP[k] = Math.Exp(lLnP) * 0.0689475729;
+            }
         }
 
+        // ---- critical point and phase envelope ----
+
+        // Li's rule for the critical temperature, the modified Prausnitz-Gunn rule for the critical pressure
         public void CriticalPropertiesPoint(double[] aZ, ref double aTc, ref double aPc)
         {
-            throw new Exception("CriticalPropertiesPoint shall come with a later part of the stand-in.");
+            double lVc = 0.0, lZc = 0.0, lKayTc = 0.0;
+            for (int i = 0; i < _count; i++) { lVc += aZ[i] * _vc[i]; lZc += aZ[i] * _zc[i]; lKayTc += aZ[i] * _tc[i]; }
+            aTc = LiCriticalTemperature(aZ);
+            aPc = R * 1000.0 * lZc * lKayTc / lVc / 1.0e5;
         }
 
+        // traces aPtsNumber points from aP0 to aMaximumP, the bubble branch (vapour ratio 0) then the dew branch (1),
+        // each solve started from the temperature and the K-values of the point before it (Wilson's estimates for the first)
+        private void TraceEnvelope(double aP0, double aMaximumP, double aT0, double[] aZ, int aPtsNumber, double[] aP, double[] aT, double[] aVaporRatios)
+        {
+            double[] lX = new double[_count], lY = new double[_count], lK = new double[_count], lLnK = null;
+            int lBubbleCount = aPtsNumber / 2;
+            for (int k = 0; k < aPtsNumber; k++)
+            {
+                int lBranch = (k < lBubbleCount) ? 0 : 1;
+                int lIndex = k - lBranch * lBubbleCount;
+                aP[k] = aP0 + (aMaximumP - aP0) * lIndex / Math.Max(((lBranch == 0) ? lBubbleCount : aPtsNumber - lBubbleCount) - 1, 1);
+                aVaporRatios[k] = lBranch;
+                if (lIndex == 0)
+                {
+                    aT[k] = WilsonSaturation(true, aT0, aP[k], aZ, lBranch);
+                    lLnK = WilsonLnK(aT[k], aP[k]);
+                }
+                else { aT[k] = aT[k - 1]; }
+                Saturation(true, ref aT[k], ref aP[k], aZ, lBranch, lX, lY, lK, "The phase envelope", lLnK);
+            }
+        }
+
+        // aPtsNumber points, the bubble branch then the dew branch, at pressures from aP0 up to the highest pressure at which both
+        // branches still converge to distinct phases (found to within aStopCriterion by steps that double after a success and
+        // halve after a failure)
         public void PhaseEnvelope(int aC, double aP0, double aT0, double aPressureStep, double aTemperatureStep, double[] aZ, int aPtsNumber, double aStopCriterion, double[] aP, double[] aT, double[] aVaporRatios, ref double aCriticalT, ref double aCriticalP, ref double aCricondenthermT, ref double aCricondenthermP, ref double aCricondenbarT, ref double aCricondenbarP)
         {
-            throw new Exception("PhaseEnvelope shall come with a later part of the stand-in.");
+            double lMaximumP = aP0, lStep = aPressureStep;
+            TraceEnvelope(aP0, lMaximumP, aT0, aZ, aPtsNumber, aP, aT, aVaporRatios);
+            while (true)
+            {
+                try
+                {
+                    TraceEnvelope(aP0, lMaximumP + lStep, aT0, aZ, aPtsNumber, aP, aT, aVaporRatios);
+                    lMaximumP += lStep;
+                    lStep *= 2.0;
+                }
+                catch (Exception)
+                {
+                    if (lStep <= aStopCriterion) { break; }
+                    lStep *= 0.5;
+                }
+            }
+            TraceEnvelope(aP0, lMaximumP, aT0, aZ, aPtsNumber, aP, aT, aVaporRatios);
+
+            CriticalPropertiesPoint(aZ, ref aCriticalT, ref aCriticalP);
+            aCricondenthermT = double.MinValue;
+            aCricondenbarP = double.MinValue;
+            for (int k = 0; k < aPtsNumber; k++)
+            {
+                if (aT[k] > aCricondenthermT) { aCricondenthermT = aT[k]; aCricondenthermP = aP[k]; }
+                if (aP[k] > aCricondenbarP) { aCricondenbarT = aT[k]; aCricondenbarP = aP[k]; }
+            }
         }
     }
 }
