@@ -399,8 +399,9 @@ namespace CALVITORStreamWrapper
         }
 
         // splits the liquid aX (aL of the feed) into liquid 1, the hydrocarbon liquid with its dissolved water, and liquid 2,
-        // the rest of the water; returns liquid 1's share of the feed (aL when there is no liquid 2)
-        private double SplitLiquid(double aT, double[] aX, double aL, double[] aX1, double[] aX2)
+        // the rest of the water, with their K-values under the vapour aY (0 where a liquid lacks the compound);
+        // returns liquid 1's share of the feed (aL when there is no liquid 2)
+        private double SplitLiquid(double aT, double[] aX, double aL, double[] aY, double[] aX1, double[] aK1, double[] aX2, double[] aK2)
         {
             double lWater = aL * aX[0];
             double lOthers = 0.0;
@@ -419,14 +420,10 @@ namespace CALVITORStreamWrapper
             {
                 aX1[i] = (lL1 > 0.0) ? ((i == 0) ? lDissolved : aL * aX[i]) / lL1 : 0.0;
                 aX2[i] = (lL2 > 0.0 && i == 0) ? 1.0 : 0.0;
+                aK1[i] = (aX1[i] > 0.0) ? aY[i] / aX1[i] : 0.0;
+                aK2[i] = (aX2[i] > 0.0) ? aY[i] / aX2[i] : 0.0;
             }
             return (lL2 > 0.0) ? lL1 : aL;
-        }
-
-        // K-values of the vapour aY over a liquid aX, 0 where the liquid lacks the compound
-        private void KValues(double[] aY, double[] aX, double[] aK)
-        {
-            for (int i = 0; i < _count; i++) { aK[i] = (aX[i] > 0.0) ? aY[i] / aX[i] : 0.0; }
         }
 
         // the temperature at which aF (rising with T) equals aTarget, by bisection
@@ -499,9 +496,7 @@ namespace CALVITORStreamWrapper
         {
             double[] lX = new double[_count];
             FlashLVatTP(aT, aP, aZ, lX, aY, ref aVaporRatio, aK1, aC);
-            aSplitRatio = SplitLiquid(aT, lX, 1.0 - aVaporRatio, aX1, aX2);
-            KValues(aY, aX1, aK1);
-            KValues(aY, aX2, aK2);
+            aSplitRatio = SplitLiquid(aT, lX, 1.0 - aVaporRatio, aY, aX1, aK1, aX2, aK2);
         }
 
         // total molar enthalpy (entropy) of the TP flash, summed over its phases as the calculator sums them
@@ -632,9 +627,7 @@ namespace CALVITORStreamWrapper
         {
             double[] lX = new double[_count];
             FlashLVatWT(aT, ref aP, aZ, aY, lX, aTargetVaporRatio, aK1, aC);
-            SplitLiquid(aT, lX, 1.0, aX1, aX2);
-            KValues(aY, aX1, aK1);
-            KValues(aY, aX2, aK2);
+            SplitLiquid(aT, lX, 1.0, aY, aX1, aK1, aX2, aK2);
             aVaporRatio = aTargetVaporRatio;
         }
 
@@ -642,9 +635,7 @@ namespace CALVITORStreamWrapper
         {
             double[] lX = new double[_count];
             FlashLVatWP(ref aT, aP, aZ, aY, lX, aTargetVaporRatio, aK1, aC);
-            SplitLiquid(aT, lX, 1.0, aX1, aX2);
-            KValues(aY, aX1, aK1);
-            KValues(aY, aX2, aK2);
+            SplitLiquid(aT, lX, 1.0, aY, aX1, aK1, aX2, aK2);
             aVaporRatio = aTargetVaporRatio;
         }
 
