@@ -430,9 +430,10 @@ namespace CALVITORStreamWrapper
         private double Bisection(Func<double, double> aF, double aTarget, string aCalculation)
         {
             double lLow = 100.0, lHigh = 1000.0;
-            while (lLow > 60.0 && aF(lLow) > aTarget) { lLow *= 0.5; }
-            while (lHigh < 4000.0 && aF(lHigh) < aTarget) { lHigh *= 2.0; }
-            if (aF(lLow) > aTarget || aF(lHigh) < aTarget)
+            double lLowValue = aF(lLow), lHighValue = aF(lHigh);
+            while (lLow > 60.0 && lLowValue > aTarget) { lLow *= 0.5; lLowValue = aF(lLow); }
+            while (lHigh < 4000.0 && lHighValue < aTarget) { lHigh *= 2.0; lHighValue = aF(lHigh); }
+            if (lLowValue > aTarget || lHighValue < aTarget)
             {
                 throw new Exception(aCalculation + ": the target shall be reached between " + lLow + " K and " + lHigh + " K.");
             }
