@@ -222,7 +222,7 @@ namespace CalriZa
                 }
                 sqlReader.Close();
 
-                _compoundIDStmt.Reset(true, true);
+                _allCompoundsIDStmt.Reset(true, true);
             }
 
             return result;
@@ -470,7 +470,7 @@ namespace CalriZa
 
                         if (coefficientCount > 0)
                         {
-                            Array.Resize(ref coefficients, coefficientCount);
+                            coefficients = new double[coefficientCount];
 
                             _coefsStmt.Parameters.AddWithValue("TDependentID", tDependentID);
 

@@ -27,7 +27,8 @@ namespace CalriZa
             {
                 if (_proxy == null)
                 {
-                    _proxy = new SFACompoundsProxy();
+                    // the singleton is kept only once it is filled
+                    SFACompoundsProxy lProxy = new SFACompoundsProxy();
 
                     SFACompoundsDatabase aDatabase = new SFACompoundsDatabase(_dbFileName);
 
@@ -36,8 +37,10 @@ namespace CalriZa
                     for (int ii = 0; ii < listOfID.Count; ii++)
                     {
                         SFAStreamCompound sfaCompound = aDatabase.ReadCompoundProperties(listOfID[ii]);
-                        _proxy.Compounds.Add(sfaCompound.CASRegistryNumber, sfaCompound);
+                        lProxy.Compounds.Add(sfaCompound.CASRegistryNumber, sfaCompound);
                     }
+
+                    _proxy = lProxy;
                 }
 
                 return _proxy;

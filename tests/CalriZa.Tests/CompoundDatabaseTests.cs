@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace CalriZa.Tests
@@ -9,6 +11,23 @@ namespace CalriZa.Tests
     public class CompoundDatabaseTests
     {
         private static readonly string _dbFileName = Path.Combine(AppContext.BaseDirectory, "SFADatabase.sqlite");
+
+        // a copy of the database changed by one statement with its values as parameters
+        private static string ChangedDatabase(string aSQL, params object[] aValues)
+        {
+            string lFileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sqlite");
+            File.Copy(_dbFileName, lFileName);
+            using (SQLiteConnection lConnection = new SQLiteConnection("Data Source=" + lFileName + ";Version=3;"))
+            {
+                lConnection.Open();
+                using (SQLiteCommand lCommand = new SQLiteCommand(aSQL, lConnection))
+                {
+                    foreach (object lValue in aValues) { lCommand.Parameters.Add(new SQLiteParameter { Value = lValue }); }
+                    lCommand.ExecuteNonQuery();
+                }
+            }
+            return lFileName;
+        }
 
         [Fact]
         public void CASNumberGivesItsCompoundWithConstantsAndCorrelations()
@@ -38,6 +57,13 @@ namespace CalriZa.Tests
             Assert.Equal(4, lMethane.GasThermalConductivity.NumberOfCoefficients);
             Assert.Equal(111.63, lMethane.GasThermalConductivity.MinimumTemperature);
             Assert.Equal(600.0, lMethane.GasThermalConductivity.MaximumTemperature);
+
+            // water's liquid Cp (TDependentID 2) without its last coefficient row, read after its vapour pressure
+            SFACompoundsDatabase lShort = new SFACompoundsDatabase(ChangedDatabase("DELETE FROM TDependentCoefficients WHERE TDependentID = ? AND CoefficientIndex = ?", 2, 4));
+            SFAStreamCompound lWater = lShort.ReadCompoundProperties(lShort.SearchCompoundID("7732-18-5"));
+            Assert.Equal(2.0, lWater.VaporPressure.CorrelationCoefficients[4]);
+            Assert.Equal(-0.014116, lWater.LiquidSpecificHeat.CorrelationCoefficients[3]);
+            Assert.Equal(0.0, lWater.LiquidSpecificHeat.CorrelationCoefficients[4]);
         }
 
         [Fact]
@@ -70,6 +96,28 @@ namespace CalriZa.Tests
             Assert.Equal(73.649, lWater.VaporPressure.CorrelationCoefficients[0]);
             Assert.Equal(647.096, lWater.CriticalTemperature);
             Assert.Equal("7732-18-5", lClone.CASRegistryNumber);
+
+            // a database with propane under methane's number fails the filling, and again on the next call
+            object lLocker = typeof(SFACompoundsProxy).GetField("_locker", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            FieldInfo lProxyField = typeof(SFACompoundsProxy).GetField("_proxy", BindingFlags.NonPublic | BindingFlags.Static);
+            FieldInfo lFileField = typeof(SFACompoundsProxy).GetField("_dbFileName", BindingFlags.NonPublic | BindingFlags.Static);
+            lock (lLocker)
+            {
+                object lFileName = lFileField.GetValue(null);
+                object lProxy = lProxyField.GetValue(null);
+                try
+                {
+                    lProxyField.SetValue(null, null);
+                    lFileField.SetValue(null, ChangedDatabase("UPDATE StringProperties SET Value = ? WHERE PropertyID = 11 AND Value = ?", "74-82-8", "74-98-6"));
+                    Assert.ThrowsAny<Exception>(() => SFACompoundsProxy.GetSingleton());
+                    Assert.ThrowsAny<Exception>(() => SFACompoundsProxy.GetSingleton());
+                }
+                finally
+                {
+                    lFileField.SetValue(null, lFileName);
+                    lProxyField.SetValue(null, lProxy);
+                }
+            }
         }
 
         [Fact]
