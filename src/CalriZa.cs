@@ -666,7 +666,7 @@ namespace CalriZa
             double lDrySum = 0.0;
             for (int i = 1; i < lCount; i++) { lDrySum += _mixtureMolarFractions[i]; }  
 
-            for (int i = 1; i < lCount; i++) { _dryCompoundAmounts[i-1] = (_mixtureMolarFractions[i] / lDrySum) * 100.0; }  
+            for (int i = 1; i < lCount; i++) { _dryCompoundAmounts[i-1] = (lDrySum > 0.0) ? (_mixtureMolarFractions[i] / lDrySum) * 100.0 : 0.0; }  
         }
 
         private void ResetWetAmounts ()

@@ -41,6 +41,8 @@ namespace CalriZa.Tests
             Assert.Equal(lStream.GasMolarFractions[1] * 100.0, lGas.DryCompoundAmounts[0], 9);
             lGas.TPFlash();
             Assert.Equal(1.0, lGas.VaporRatio, 6);
+            lGas.NumericalParameters.ConvergenceCriterion = 1.0e-9;
+            Assert.False(lGas.MixtureIsFlashed);
         }
 
         [Fact]
