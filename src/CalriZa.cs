@@ -372,10 +372,10 @@ namespace CalriZa
                 
                 int lCount = _compounds.Count;
 
-                double[] _gasAmounts = new double[lCount];
-                for (int i = 0; i < lCount; i++) { _gasAmounts[i] = _gasMolarFractions[i] * 100.0; }
+                double[] lGasAmounts = new double[lCount];
+                for (int i = 0; i < lCount; i++) { lGasAmounts[i] = _gasMolarFractions[i] * 100.0; }
 
-                return _gasAmounts;
+                return lGasAmounts;
             }
         }
 
@@ -388,10 +388,10 @@ namespace CalriZa
 
                 int lCount = _compounds.Count;
 
-                double[] _liquidAmounts = new double[lCount];
-                for (int i = 0; i < lCount; i++) { _liquidAmounts[i] = _liquidMolarFractions[i] * 100.0; }
+                double[] lLiquidAmounts = new double[lCount];
+                for (int i = 0; i < lCount; i++) { lLiquidAmounts[i] = _liquidMolarFractions[i] * 100.0; }
 
-                return _liquidAmounts;
+                return lLiquidAmounts;
             }
         }
 
@@ -415,10 +415,10 @@ namespace CalriZa
 
                 int lCount = _compounds.Count;
 
-                double[] _liquid1Amounts = new double[lCount];
-                for (int i = 0; i < lCount; i++) { _liquid1Amounts[i] = _liquid1MolarFractions[i] * 100.0; }
+                double[] lLiquid1Amounts = new double[lCount];
+                for (int i = 0; i < lCount; i++) { lLiquid1Amounts[i] = _liquid1MolarFractions[i] * 100.0; }
 
-                return _liquid1Amounts;
+                return lLiquid1Amounts;
             }
         }
 
@@ -442,10 +442,10 @@ namespace CalriZa
 
                 int lCount = _compounds.Count;
 
-                double[] _liquid2Amounts = new double[lCount];
-                for (int i = 0; i < lCount; i++) { _liquid2Amounts[i] = _liquid2MolarFractions[i] * 100.0; }
+                double[] lLiquid2Amounts = new double[lCount];
+                for (int i = 0; i < lCount; i++) { lLiquid2Amounts[i] = _liquid2MolarFractions[i] * 100.0; }
 
-                return _liquid2Amounts;
+                return lLiquid2Amounts;
             }
         }
 
