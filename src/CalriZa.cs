@@ -1517,7 +1517,7 @@ namespace CalriZa
             {
                 // normalizing the composition
                 double lDenominator = 0.0;
-                double [] lMolarFractions = _mixtureMolarFractions.ToArray();;
+                double [] lMolarFractions = _mixtureMolarFractions.ToArray();
                 lMolarFractions[0] = 0.0;
                 for (int i = 0; i < lMolarFractions.Length; i ++) { lDenominator += lMolarFractions[i]; }
                 for (int i=0; i < lMolarFractions.Length; i ++ ) { lMolarFractions[i] = lMolarFractions[i] / lDenominator; }
@@ -1555,7 +1555,7 @@ namespace CalriZa
             {
                 // normalizing the composition
                 double lDenominator = 0.0;
-                double [] lMolarFractions = _mixtureMolarFractions.ToArray();;
+                double [] lMolarFractions = _mixtureMolarFractions.ToArray();
                 lMolarFractions[0] = 0.0;
                 for (int i = 0; i < lMolarFractions.Length; i ++) { lDenominator += lMolarFractions[i]; }
                 for (int i=0; i < lMolarFractions.Length; i ++ ) { lMolarFractions[i] = lMolarFractions[i] / lDenominator; }
@@ -1594,7 +1594,7 @@ namespace CalriZa
             {
                 // normalizing the composition
                 double lDenominator = 0.0;
-                double [] lMolarFractions = _mixtureMolarFractions.ToArray();;
+                double [] lMolarFractions = _mixtureMolarFractions.ToArray();
                 lMolarFractions[0] = 0.0;
                 for (int i = 0; i < lMolarFractions.Length; i ++) { lDenominator += lMolarFractions[i]; }
                 for (int i=0; i < lMolarFractions.Length; i ++ ) { lMolarFractions[i] = lMolarFractions[i] / lDenominator; }
