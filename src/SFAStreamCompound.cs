@@ -54,8 +54,7 @@ namespace CalriZa
                     int numberPart2 = Convert.ToInt32(casNumber.Substring(0, pos));
                     int numberPart3 = Convert.ToInt32(casNumber.Substring(pos + 1));
 
-                    int digits = numberPart1 * 1000 + numberPart2 * 10 + numberPart3;
-                    result = digits;
+                    result = numberPart1 * 1000 + numberPart2 * 10 + numberPart3;
                 }
             }
 
