@@ -7,7 +7,7 @@ using Xunit;
 
 namespace CalriZa.Tests
 {
-    // jobs 1 and 2: the compound database and the query of rows into objects
+    // the compound database and the query of rows into objects
     public class CompoundDatabaseTests
     {
         private static readonly string _dbFileName = Path.Combine(AppContext.BaseDirectory, "SFADatabase.sqlite");

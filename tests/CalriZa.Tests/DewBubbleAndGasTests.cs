@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CalriZa.Tests
 {
-    // jobs 10 and 11: dew and bubble points, gas phase properties
+    // dew and bubble points, gas phase properties
     public class DewBubbleAndGasTests
     {
         private static CalriZa Stream(string[] aIDs, double[] aWetAmounts, double aTemperature, double aPressure)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CalriZa.Tests
 {
-    // jobs 5 to 9: numerical parameters, the LV and LLV TP flashes, the HP and SP flashes, enthalpy and entropy
+    // numerical parameters, the LV and LLV TP flashes, the HP and SP flashes, enthalpy and entropy
     public class FlashTests
     {
         private static CalriZa MethanePropane(double aTemperature, double aPressure)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CalriZa.Tests
 {
-    // jobs 17 and 18: copying and mixing streams
+    // copying and mixing streams
     public class StreamCopyTests
     {
         private static CalriZa Gas(string aSecondID, double aTemperature, double aFlowrate)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CalriZa.Tests
 {
-    // jobs 3 and 4: setting up a stream and its composition
+    // setting up a stream and its composition
     public class StreamSetupTests
     {
         [Fact]

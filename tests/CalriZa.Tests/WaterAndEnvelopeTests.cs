@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CalriZa.Tests
 {
-    // jobs 12 to 16: humidity, water dew curves, hydrate line, critical point and phase envelope
+    // humidity, water dew curves, hydrate line, critical point and phase envelope
     public class WaterAndEnvelopeTests
     {
         private static readonly string[] _naturalGasIDs = { "7727-37-9", "124-38-9", "74-82-8", "74-84-0", "74-98-6", "75-28-5", "106-97-8", "78-78-4", "109-66-0", "110-54-3" };
